@@ -36,7 +36,7 @@ public class NoAdGoodsInfo : GoodsInfo {
 
         // 免除广告
         AdManager.Instance.IsBuyNoAd = true;
-        UmoniAds.Ads.destroy();
+        TalnonexAds.Ads.destroy();
 
         // The ownership flag is set first, so this greys the button out for good.
         checkNoAd();

@@ -2,6 +2,11 @@ using UnityEngine;
 
 public class ProfilerSetting : MonoBehaviour
 {
+    public static class SettingLevel
+    {
+        public const int High = 2;
+    }
+
     private static ProfilerSetting _instance;
     public static ProfilerSetting Instance
     {

@@ -59,7 +59,7 @@ public class UI_BuyGoldPanel : UI_Base
 
 		// Before the game reaches End the panel was opened from the gold menu, so its buy button
 		// is disabled until buySuccess or OnCloseBtnClose turns it back on.
-		if(GameManager.Instance.Status<GameState.End)
+		if(GameManager.Instance.Status<GameStatus.StatusEnd)
 		{
 			UI_GoldMenu.Instance.disableBuyBtn();
 		}
@@ -69,7 +69,7 @@ public class UI_BuyGoldPanel : UI_Base
 	{
 		// At End or later a finished purchase is spent straight away on saving the run; before End
 		// the panel only closes and the buy button comes back.
-		if(GameManager.Instance.Status>=GameState.End)
+		if(GameManager.Instance.Status>=GameStatus.StatusEnd)
 		{
 			UI_SaveGameMenu.Instance.OnClickSaveByGold();
 		}
@@ -103,7 +103,7 @@ public class UI_BuyGoldPanel : UI_Base
 	{
 		// After the game has ended, closing the panel without buying finishes the game rather than
 		// going back to a menu.
-		if(GameManager.Instance.Status>=GameState.End)
+		if(GameManager.Instance.Status>=GameStatus.StatusEnd)
 		{
             GameManager.Instance.GameOver();
 		}
