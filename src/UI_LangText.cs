@@ -29,10 +29,16 @@ public class UI_LangText : MonoBehaviour {
 	public bool bReSize;
 
 	private Text _text;
+
+	// show() may run before Start, when a screen shows this text the frame it is activated.
+	void Awake ()
+	{
+		_text=GetComponent<Text>();
+	}
+
 	// Use this for initialization
 	void Start () 
 	{
-		_text=GetComponent<Text>();
 
 		if(_text==null)
 		{

@@ -31,6 +31,9 @@ namespace UnityEngine
 
         internal class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
 
+        /// <summary>Host call: the scene's root objects.</summary>
+        public static GameObject[] Roots() => objects.FindAll(o => o.transform.parent == null).ToArray();
+
         internal static void Register(GameObject go) { if (!objects.Contains(go)) objects.Add(go); }
         internal static void Unregister(GameObject go) => objects.Remove(go);
 

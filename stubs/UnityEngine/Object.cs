@@ -87,6 +87,25 @@ namespace UnityEngine
 
         static bool Engine(Type t) => t.Assembly == typeof(Object).Assembly;
 
+        /// <summary>As Unity's serializer does, empty serialized fields get an empty string, array, list or instance.</summary>
+        internal static void InitSerialized(object c)
+        {
+            for (var t = c.GetType(); t != null && !Engine(t); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    var ft = f.FieldType;
+                    if (f.GetValue(c) != null || !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || typeof(Object).IsAssignableFrom(ft)) continue;
+                    if (ft == typeof(string)) f.SetValue(c, "");
+                    else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsClass && (ft.IsSerializable || ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        var v = Activator.CreateInstance(ft);
+                        f.SetValue(c, v);
+                        if (ft.IsSerializable) InitSerialized(v);
+                    }
+                }
+        }
+
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
         {
             for (var t = src.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
@@ -173,6 +192,7 @@ namespace UnityEngine
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
             comps.Add(c);
+            InitSerialized(c);
             if (!Loop.loading && activeInHierarchy) Loop.Wake(c);
             return c;
         }

@@ -13,26 +13,34 @@ namespace UnityEngine.Events
     public class UnityEvent
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
-        readonly List<(Object target, string method)> bound = new List<(Object, string)>();
+        readonly List<(Object target, string method, object arg)> bound = new List<(Object, string, object)>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
 
         /// <summary>Host call: a binding made in the scene, which copies of the object keep, pointed at the copy.</summary>
-        public void AddPersistentListener(Object target, string method) => bound.Add((target, method));
+        public void AddPersistentListener(Object target, string method, object arg = null) => bound.Add((target, method, arg));
 
         public void Invoke()
         {
-            foreach (var (target, method) in bound.ToArray())
-                if (target) target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null)?.Invoke(target, null);
+            foreach (var (target, method, arg) in bound.ToArray())
+            {
+                if (!target) continue;
+                foreach (var m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+                    if (m.Name == method && m.GetParameters().Length == (arg == null ? 0 : 1) && (arg == null || m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)))
+                    {
+                        m.Invoke(target, arg == null ? null : new[] { arg });
+                        break;
+                    }
+            }
             foreach (var l in listeners.ToArray()) l();
         }
 
         internal UnityEvent CloneFor(Dictionary<Object, Object> map)
         {
             var e = (UnityEvent)Activator.CreateInstance(GetType());
-            foreach (var (t, m) in bound) e.bound.Add((t != null && map.TryGetValue(t, out var n) ? n : t, m));
+            foreach (var (t, m, a) in bound) e.bound.Add(((Object)Object.CopyValue(t, map), m, Object.CopyValue(a, map)));
             return e;
         }
     }
