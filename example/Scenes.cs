@@ -111,15 +111,15 @@ public static class Scenes
         Go("HttpManager").AddComponent<HttpManager>();
         Go("InputManager").AddComponent<InputManager>();
 
-        BuildScreens(goods);
+        var buyGold = BuildScreens(goods);
         BuildCarRow();
         BuildCamera();
         BuildLights();
         BuildTraffic();
-        BuildUiManager(goods);
+        BuildUiManager(goods, buyGold);
     }
 
-    static void BuildScreens(GoodsManager goods)
+    static Button BuildScreens(GoodsManager goods)
     {
         var countdown = UiRoot("UI_CountdownMenu");
         countdown.gameObject.AddComponent<UI_CountdownMenu>();
@@ -172,6 +172,7 @@ public static class Scenes
             }
             Object.DontDestroyOnLoad(loading.gameObject);
         }
+        return buy;
     }
 
     static void BuildCarRow()
@@ -344,12 +345,13 @@ public static class Scenes
         Pool(pools, coin.MakePrefab().transform);
     }
 
-    static void BuildUiManager(GoodsManager goods)
+    static void BuildUiManager(GoodsManager goods, Button buyGold)
     {
         var manager = Go("UI_Manager").AddComponent<UI_Manager>();
         manager.ui_prefabsList = new[] { SelectCarMenu(), GameMenu(), SaveGameMenu(), GameOver(), BuyGoldMenu(goods) };
         manager.ui_signIn = SignIn();
         manager.selfRecommendView = SelfRecommend();
+        buyGold.onClick.AddPersistentListener(manager, "showUI", "UI_BuyGoldMenu(Clone)");
     }
 
     static GameObject Menu<T>(string name, Action<Transform, T> build) where T : Component

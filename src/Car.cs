@@ -376,7 +376,7 @@ public class Car : MonoBehaviour
 	/// <summary>
 	/// Lanes are -1 and 1. Moving by 2 swaps the sign, so lane 1 goes to -1 and lane -1 goes to 1.
 	/// Target x is RoadDis * lane, e.g. RoadDis 3 moves the car from 3 to -3. _isTurn blocks a
-	/// second tween until this one completes.
+	/// second tween until this one completes. A car in the way keeps the car in its lane.
 	/// </summary>
 	public void Turn()
 	{
@@ -385,6 +385,10 @@ public class Car : MonoBehaviour
 			_isTurn = true;
 			bool toLeft = _posIndex > 0;
 			bool toRight = _posIndex < 0;
+			if (toLeft ? !isCanTurnLeft() : !isCanTurnRight())
+			{
+				return;
+			}
 
 			if (toLeft)
 			{

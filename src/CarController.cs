@@ -229,7 +229,7 @@ public class CarController : MonoBehaviour
                     if (carNum < 2)
                     {
                         index2 = -index2;
-                        posIndexs[i] = index2;
+                        posIndexs[i] = canTurn ? -index2 : index2;
                     }
 
                     this._turnLeftCarDown = 0;

@@ -185,6 +185,7 @@ public class GameManager : MonoBehaviour
     public void GameStart()
     {
         _status = GameStatus.Running;
+        StaticClass.HideAd();
         if (onGameStart != null) onGameStart();
     }
 
@@ -258,6 +259,7 @@ public class GameManager : MonoBehaviour
         {
             PlayerPrefs.SetInt(StringManager.record, _score);
         }
+        StaticClass.ShowBannerAd();
         // The count is read before it goes up, so game overs 0, ad_rate, 2 * ad_rate... show the ad.
         StaticClass.ShowInterstitial();
         AdManager.gameOverCount++;
