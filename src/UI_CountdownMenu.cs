@@ -99,7 +99,7 @@ public class UI_CountdownMenu : MonoBehaviour
 		{
 			_iCurCount = val;
 			
-			if(val >= 0 && val <= _fTotalTime)
+			if(val >= 0 && val < _fTotalTime)
 			{
 				// The value shown is the floor plus one, so with _time 3 it shows 3, 2 and then 1
 				// while _fCurTime goes from 3 down to 0.
