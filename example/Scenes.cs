@@ -131,7 +131,7 @@ public static class Scenes
         var goldText = Ui<Text>(gold, "Panel/Image_GoldBG/Text_Gold");
         goldText.gameObject.AddComponent<TweenNumChanged>().playAwake = false;
         var buy = ButtonAt(gold, "Panel/Image_GoldBG/Button_Buy");
-        buy.gameObject.AddComponent<ButtonSound>();
+        buy.gameObject.AddComponent<ButtonSound>().clip = Sound("click");
 
         var tips = UiRoot("UI_Tips");
         var uiTips = tips.gameObject.AddComponent<UI_Tips>();
@@ -381,8 +381,7 @@ public static class Scenes
         ButtonAt(root, "Panel/Button_Open", ui, "OnClickAudioOpen");
         Ui<Image>(root, "Panel/Button_Open/Image");
         for (int i = 1; i <= 3; i++) Lang(root, "Panel/CarSkill/CarSkill" + i, "SKILL " + i, "技能 " + i).gameObject.SetActive(false);
-        var start = ButtonAt(root, "Panel/Button_Start");
-        start.gameObject.AddComponent<ButtonSound>();
+        ButtonAt(root, "Panel/Button_Start").gameObject.AddComponent<ButtonSound>().clip = Sound("click");
         Lang(root, "Panel/Button_Start/gameStartText", "START", "开始");
         Ui<Image>(root, "Panel/Button_Start/virtualMoneyIcon");
         Ui<Text>(root, "Panel/Button_Start/virtualMoneyIcon/moneyText");
@@ -399,7 +398,10 @@ public static class Scenes
     {
         ui.coverPanel = Ui(root, "Panel/CoverPanel").gameObject;
         ui.coverPanel.SetActive(false);
-        ButtonAt(root, "Panel/Button_Pause");
+        var pause = ButtonAt(root, "Panel/Button_Pause");
+        var click = pause.gameObject.AddComponent<PlaySound>();
+        click.audioClip = Sound("dianji");
+        pause.onClick.AddPersistentListener(click, "playSound");
         ButtonAt(root, "Panel/Button_Resume");
         Ui<Text>(root, "Panel/Text_Score");
         Ui<TweenScale>(root, "Panel/Image_Energy").playAwake = false;

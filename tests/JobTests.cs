@@ -78,11 +78,14 @@ public class JobTests
         audio.play2DSound("Start");
         Assert.Equal("Start", audio.audioSource2D.lastOneShot.name);
         Click(Menu + "Button_Start");
+        Assert.Equal("click", Camera.main.GetComponent<AudioSource>().lastOneShot.name);
         RunUntil(() => Info.CurSpeed >= 29, 10);
         var drive = SelectCarManager.Instance.PlayerSound.playDrive;
         Assert.True(drive._audioSource.isPlaying);
         Run(1);
         Assert.Equal(drive.minPitch + (drive.maxPitch - drive.minPitch) * Info.CurSpeed / Info.MaxSpeed, drive._audioSource.pitch, 2);
+        Click(GameMenu + "Button_Pause");
+        Assert.Equal("dianji", audio.audioSource2D.lastOneShot.name);
     }
 
     [Fact]
@@ -492,6 +495,7 @@ public class JobTests
         Assert.Contains("SystemInfo.deviceModel : ", File.ReadAllText(file.FullName));
         Debug.Log("first line");
         Debug.Log("second line");
+        Assert.DoesNotContain("second line", File.ReadAllText(file.FullName));
         Debug.Log("third line");
         Assert.Contains("<Log>third line", File.ReadAllText(file.FullName));
     }
