@@ -39,7 +39,6 @@ public class UI_LangText : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-
 		if(_text==null)
 		{
 			Debug.LogError("只能作用在Text控件上");

@@ -17,13 +17,11 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; private set; }
         public static float timeScale { get; set; } = 1;
         public static float realtimeSinceStartup => unscaledTime;
-        public static int frameCount { get; private set; }
 
         internal static void Advance(float seconds)
         {
             unscaledDeltaTime = seconds; unscaledTime += seconds;
             deltaTime = seconds * timeScale; time += deltaTime;
-            frameCount++;
         }
     }
 

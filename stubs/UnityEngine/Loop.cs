@@ -179,7 +179,7 @@ namespace UnityEngine
             foreach (var inv in invokes.ToArray())
             {
                 if (Time.time < inv.at || !invokes.Contains(inv)) continue;
-                if (inv.repeat < 0) invokes.Remove(inv); else inv.at += Math.Max(inv.repeat, 0.0001f);
+                inv.at += Math.Max(inv.repeat, 0.0001f);
                 if (Runs(inv.owner)) Call(inv.owner, inv.method);
             }
             foreach (var co in coroutines.ToArray())

@@ -32,7 +32,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float t = 0) { if (obj) Loop.destroyQueue.Add((obj, Time.time + t)); }
         public static void DestroyObject(Object obj, float t = 0) => Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => Loop.DestroyNow(obj);
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -154,7 +153,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false, true) { }
         public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0, true)
         {
@@ -268,7 +266,6 @@ namespace UnityEngine
                 else if (mb.enabledCalled) { mb.enabledCalled = false; Loop.Call(mb, "OnDisable"); }
             }
         }
-        public bool isActiveAndEnabled => on && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -276,12 +273,8 @@ namespace UnityEngine
         internal bool awoken, started, enabledCalled;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Loop.StartCoroutine(this, routine);
-        public Coroutine StartCoroutine(string method) => StartCoroutine((IEnumerator)Loop.Call(this, method));
-        public void StopAllCoroutines() => Loop.coroutines.RemoveAll(c => c.owner == this);
-        public void Invoke(string method, float time) => Loop.invokes.Add(new Loop.Invocation { owner = this, method = method, at = Time.time + time, repeat = -1 });
         public void InvokeRepeating(string method, float time, float repeatRate) =>
             Loop.invokes.Add(new Loop.Invocation { owner = this, method = method, at = Time.time + time, repeat = repeatRate });
-        public void CancelInvoke() => Loop.invokes.RemoveAll(i => i.owner == this);
     }
 
     public class Transform : Component, IEnumerable

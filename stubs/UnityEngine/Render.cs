@@ -23,7 +23,6 @@ namespace UnityEngine
         public Material(Shader shader) { this.shader = shader; }
         public Material(Material source) { name = source.name; shader = source.shader; color = source.color; floats = new Dictionary<string, float>(source.floats); }
         public void SetFloat(string property, float value) => floats[property] = value;
-        public float GetFloat(string property) => floats.TryGetValue(property, out var v) ? v : 0;
         public void SetColor(string property, Color value) { if (property == "_Color") color = value; }
     }
 
@@ -53,7 +52,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public Color backgroundColor = Color.black;
+        public Color backgroundColor;
         public float fieldOfView = 60;
 
         public static Camera main
