@@ -335,6 +335,15 @@ public class JobTests
         Drive();
         CarAhead(-1, 8);
         RunUntil(() => Find("UI_SaveGameMenu(Clone)").activeSelf, 5);
+        Click("UI_SaveGameMenu(Clone)/Panel/Button_Coins");
+        UnityEngine.Purchasing.StandardPurchasingModule.PaysForPurchases = true;
+        Click("UI_BuyGoldMenu(Clone)/Panel/Pack1");
+        Assert.Equal(GameStatus.Running, GameManager.Instance.Status);
+        Assert.Equal(400, GameManager.Instance.Gold);
+
+        Drive();
+        CarAhead(-1, 8);
+        RunUntil(() => Find("UI_SaveGameMenu(Clone)").activeSelf, 5);
         Click("UI_SaveGameMenu(Clone)/Panel/Button_Video");
         Run(0.1f);
         Assert.Equal(GameStatus.Running, GameManager.Instance.Status);

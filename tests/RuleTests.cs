@@ -162,8 +162,12 @@ public class RuleTests
         Run(0.1f);
         var smoke = Find("Pools").GetComponentsInChildren<SimpleFollowTarget>().Single();
         Assert.Equal(car.Find("GameOverSmokeEffect").position, smoke.transform.position);
+        Run(0.6f);
+        Assert.True(car.Find("PenqiEffect").gameObject.activeSelf);
+        Assert.Equal("birth", car.Find("PenqiEffect/flame").GetComponent<Animation>().playing);
         effect.OnEat();
-        Assert.Equal(car, Find("Pools/EatCoinsEffectPoolObjects/EatCoinsEffectPool") == null ? null : car.GetComponentsInChildren<ParticleSystem>().Select(p => p.transform.parent).First(p => p == car));
+        Assert.Contains(car.GetComponentsInChildren<ParticleSystem>(), p => p.name == "EatCoinsEffect" && p.transform.parent == car);
+        Assert.Single(Find("UI_GameMenu(Clone)/Panel/Image_Energy").GetComponentsInChildren<TweenPosition>());
         Run(2.1f);
         Assert.DoesNotContain(car.GetComponentsInChildren<ParticleSystem>(), p => p.name == "EatCoinsEffect");
 
