@@ -4,7 +4,6 @@ using System;
 using DG.Tweening;
 using MyDoTween;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
@@ -18,12 +17,13 @@ public static class Scenes
         LayerMask.SetName(8, "Car");
         UnityEngine.SceneManagement.SceneManager.Register(Launch, BuildLauncher);
         for (int i = 1; i <= 3; i++) UnityEngine.SceneManagement.SceneManager.Register("game" + i, BuildGame);
-        UnityEngine.Purchasing.StandardPurchasingModule.SetProductMetadata(Purchaser.kProductIDRemoveAd, "$1.99", "Remove ads");
-        UnityEngine.Purchasing.StandardPurchasingModule.SetProductMetadata(Purchaser.kProductIDUnlockCar1, "$0.99", "Unlock car");
-        UnityEngine.Purchasing.StandardPurchasingModule.SetProductMetadata(Purchaser.kProductIDUnlockCar2, "$0.99", "Unlock car");
-        UnityEngine.Purchasing.StandardPurchasingModule.SetProductMetadata(Purchaser.kProductIDCoin1, "$0.99", "500 gold");
-        UnityEngine.Purchasing.StandardPurchasingModule.SetProductMetadata(Purchaser.kProductIDCoin2, "$1.99", "1200 gold");
-        UnityEngine.Purchasing.StandardPurchasingModule.SetProductMetadata(Purchaser.kProductIDCoin3, "$3.99", "2500 gold");
+        foreach (var (id, price, title) in new[]
+        {
+            (Purchaser.kProductIDRemoveAd, "$1.99", "Remove ads"), (Purchaser.kProductIDUnlockCar1, "$0.99", "Unlock car"),
+            (Purchaser.kProductIDUnlockCar2, "$0.99", "Unlock car"), (Purchaser.kProductIDCoin1, "$0.99", "500 gold"),
+            (Purchaser.kProductIDCoin2, "$1.99", "1200 gold"), (Purchaser.kProductIDCoin3, "$3.99", "2500 gold"),
+        })
+            UnityEngine.Purchasing.StandardPurchasingModule.SetProductMetadata(id, price, title);
     }
 
     /// <summary>Loads a scene now, as the host does for the first one.</summary>
@@ -111,7 +111,7 @@ public static class Scenes
         Go("HttpManager").AddComponent<HttpManager>();
         Go("InputManager").AddComponent<InputManager>();
 
-        var buyGold = BuildScreens(goods);
+        var buyGold = BuildScreens();
         BuildCarRow();
         BuildCamera();
         BuildLights();
@@ -119,7 +119,7 @@ public static class Scenes
         BuildUiManager(goods, buyGold);
     }
 
-    static Button BuildScreens(GoodsManager goods)
+    static Button BuildScreens()
     {
         var countdown = UiRoot("UI_CountdownMenu");
         countdown.gameObject.AddComponent<UI_CountdownMenu>();
@@ -147,7 +147,7 @@ public static class Scenes
         warning.gameObject.AddComponent<UI_Warning>();
         Ui<Image>(warning, "Panel").color = Color.clear;
         var flash = Ui(warning, "Panel").gameObject.AddComponent<TweenColor>();
-        flash.playAwake = false; flash.loops = -1; flash.loopType = DG.Tweening.LoopType.Yoyo;
+        flash.playAwake = false; flash.loops = -1; flash.loopType = LoopType.Yoyo;
         flash.beginColor = Color.clear; flash.endColor = new Color(1, 0, 0, 0.5f); flash.duration = 0.5f;
 
         var waiting = UiRoot("UI_Waiting");
@@ -436,7 +436,7 @@ public static class Scenes
         Lang(root, "Panel/Image_Score/Text_Best", "BEST @best", "最高分 @best", "@best");
         Ui<Text>(root, "Panel/Text_RewardGold");
         var tap = Lang(root, "Panel/Text_TapToRestart", "TAP TO RESTART", "点击重新开始").gameObject.AddComponent<TweenColor>();
-        tap.playAwake = false; tap.beginColor = Color.clear; tap.loops = -1; tap.loopType = DG.Tweening.LoopType.Yoyo;
+        tap.playAwake = false; tap.beginColor = Color.clear; tap.loops = -1; tap.loopType = LoopType.Yoyo;
         var coin = Ui<TweenScale>(root, "Panel/Image_Coin");
         coin.beginScale = Vector3.zero; coin.duration = 0.5f;
         coin.onForwardComplete.AddPersistentListener(ui, "OnBeginGoldMoveTween");

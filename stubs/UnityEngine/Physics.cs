@@ -54,17 +54,11 @@ namespace UnityEngine
 
     public static class LayerMask
     {
-        /// <summary>The project's layer names, by number; the start names its own layers.</summary>
-        public static readonly string[] layerNames = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-        static readonly Dictionary<int, string> named = new Dictionary<int, string>();
-        public static void SetName(int layer, string name) => named[layer] = name;
-        public static int NameToLayer(string layerName)
-        {
-            int i = Array.IndexOf(layerNames, layerName);
-            if (i >= 0) return i;
-            foreach (var kv in named) if (kv.Value == layerName) return kv.Key;
-            return -1;
-        }
+        static readonly string[] names = new string[32];
+        static LayerMask() { names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI"; }
+        /// <summary>Host call: names one of the project's own layers, as its settings do.</summary>
+        public static void SetName(int layer, string name) => names[layer] = name;
+        public static int NameToLayer(string layerName) => Array.IndexOf(names, layerName);
     }
 
     public static class Physics
