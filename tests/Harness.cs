@@ -55,11 +55,14 @@ static class Game
     }
 
     /// <summary>Runs frames until the condition holds, letting real time pass for the network.</summary>
-    public static void RunUntil(Func<bool> done, float seconds)
+    public static void RunUntil(Func<bool> done, float seconds, int sleepMs = 1)
     {
-        for (int i = 0; i < seconds * 60 && !done(); i++) { Loop.Frame(1f / 60); Thread.Sleep(1); }
+        for (int i = 0; i < seconds * 60 && !done(); i++) { Loop.Frame(1f / 60); Thread.Sleep(sleepMs); }
         Assert.True(done(), "condition not reached in " + seconds + " s");
     }
+
+    /// <summary>Waits for what the loopback server answers, giving each frame more real time.</summary>
+    public static void WaitNet(Func<bool> done) => RunUntil(done, 20, 5);
 
     /// <summary>Drives on with the road kept clear and the tank full, so that the run lasts.</summary>
     public static void Cruise(Func<bool> done, float seconds) => RunUntil(() =>

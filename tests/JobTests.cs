@@ -423,7 +423,7 @@ public class JobTests
     {
         Server.AdRate = 2;
         Stand();
-        RunUntil(() => GameManager.ad_rate == 2, 5);
+        WaitNet(() => GameManager.ad_rate == 2);
         Server.AdRate = 3;
         Assert.True(AdManager.isInitAds);
         Assert.Contains(Ads.calls, c => c.StartsWith("prepareVideo"));
@@ -432,7 +432,7 @@ public class JobTests
         GameManager.Instance.GameOver();
         Assert.Equal(new[] { "showBannerWithPosition 1", "showInterstitial" }, Ads.calls);
         Stand();
-        RunUntil(() => GameManager.ad_rate == 3, 5);
+        WaitNet(() => GameManager.ad_rate == 3);
         GameManager.ad_rate = 2;
         Ads.calls.Clear();
         GameManager.Instance.GameOver();
@@ -454,7 +454,7 @@ public class JobTests
         PlayerPrefs.SetInt("HadRequest", 0);
         Server.AdRate = 4;
         Scenes.Load("game1");
-        RunUntil(() => GameManager.ad_rate == 4 && Find("SelfRecommendView(Clone)") != null, 10);
+        WaitNet(() => GameManager.ad_rate == 4 && Find("SelfRecommendView(Clone)") != null);
         Server.AdRate = 3;
         GameManager.ad_rate = 3;
         Assert.Equal("banner-rushway-21", PlayerPrefs.GetString("bannerIDStr"));
@@ -474,7 +474,7 @@ public class JobTests
         PlayerPrefs.SetInt("PopTimes", 0);
         int asked = Server.requests.Count;
         Scenes.Load("game1");
-        RunUntil(() => Find("SelfRecommendView(Clone)") != null, 10);
+        WaitNet(() => Find("SelfRecommendView(Clone)") != null);
         Assert.DoesNotContain(Server.requests.Skip(asked), r => r.StartsWith("api/ads"));
         Assert.Equal(1, PlayerPrefs.GetInt("PopTimes"));
     }

@@ -334,7 +334,7 @@ public class RuleTests
                 int ended = 0;
                 HttpManager.Instance.onRequestEnd += (ref HttpAdData d) => ended++;
                 HttpManager.Instance.timeOut = timeOut;
-                RunUntil(() => ended == 1, 20);
+                WaitNet(() => ended == 1);
                 Assert.True(output.ToString().Contains(expect), output.ToString());
                 Assert.Equal(InitAdEnum._eNone, HttpManager.Instance.httpAdData.initAdEnum);
                 Assert.False(PlayerPrefs.HasKey("bannerIDStr"));
