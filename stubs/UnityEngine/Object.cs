@@ -42,11 +42,8 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Instantiate((Object)original, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            var copy = Clone(original, go => { go.transform.position = position; go.transform.rotation = rotation; });
-            return copy;
-        }
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
+            Clone(original, go => { go.transform.position = position; go.transform.rotation = rotation; });
         public static Object Instantiate(Object original) => Clone(original, null);
 
         static Object Clone(Object original, Action<GameObject> place)
@@ -107,7 +104,7 @@ namespace UnityEngine
 
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
         {
-            for (var t = src.GetType(); t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+            for (var t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType) || f.IsNotSerialized) continue;
