@@ -213,6 +213,7 @@ public class JobTests
         RunUntil(() => Info.CurSpeed >= 30, 10);
         Run(1);
         Assert.Equal(30, Info.CurSpeed, 2);
+        Assert.Equal("030", Text(GameMenu + "Text_Speed"));
         InputManager.Instance.distributeInputInfo(InputType.Enum_ScenePressOn);
         Assert.True(Info.CurSpeed > 30);
         InputManager.Instance.distributeInputInfo(InputType.Enum_ScenePressUp);
@@ -222,7 +223,6 @@ public class JobTests
         Assert.Equal(2, SelectCarManager.Instance.PlayerCarAttribute.curBadState);
         RunUntil(() => other.GetComponent<Rigidbody>().velocity.z > 30, 2);
         Assert.Equal(GameStatus.Running, GameManager.Instance.Status);
-        Assert.True(Get<Text>(GameMenu + "Text_Speed").text.StartsWith("0"));
         Touch(false);
         Run(0.5f);
         Assert.Equal(1, SelectCarManager.Instance.PlayerCarAttribute.curBadState);
@@ -279,6 +279,9 @@ public class JobTests
         gm.Energy = GameData.Instance.warningEnergy + 1;
         RunUntil(() => Find(GameMenu + "Image_Energy/Image_Warning").activeSelf, 2);
         Assert.True(Get<Image>("UI_Warning/Panel").enabled);
+        Assert.True(SelectCarManager.Instance.PlayerSound.playWarning._audioSource.isPlaying);
+        Run(0.2f);
+        Assert.NotEqual(Color.white, SelectCarManager.Instance.CurPlayerTrans.Find("obj").GetComponent<Renderer>().material.color);
         Assert.Equal(gm.Energy / GameData.Instance.totalEnergy, Get<Image>(GameMenu + "Image_Energy/Image1").fillAmount, 3);
         gm.Energy = 0.1f;
         RunUntil(() => gm.Status != GameStatus.Running, 1);
@@ -301,6 +304,7 @@ public class JobTests
         Assert.Equal(0, newRecords);
         Cruise(() => newRecords == 1, 10);
         Assert.True(Camera.main.transform.Find("NewRecord").gameObject.activeSelf);
+        Assert.True(Get<Text>(GameMenu + "Text_NewRecord").enabled);
         Cruise(() => GameManager.Instance.CurLevel == 1, 40);
         Assert.Equal(40, Info.CurMaxSpeed);
         Assert.Equal(1, newRecords);
