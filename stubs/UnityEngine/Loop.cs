@@ -59,7 +59,7 @@ namespace UnityEngine
         }
 
         /// <summary>Awake and OnEnable for what an activation or a new component brought to life.</summary>
-        internal static void Wake(Object target, bool fresh = true)
+        internal static void Wake(Object target)
         {
             var list = new List<Component>();
             if (target is GameObject go) go.transform.ForEachDown(t => list.AddRange(t.gameObject.comps), t => t.gameObject.activeInHierarchy);

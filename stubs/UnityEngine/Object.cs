@@ -311,7 +311,7 @@ namespace UnityEngine
             {
                 bool now = go.activeInHierarchy;
                 if (was == now || go.destroyed) continue;
-                if (now) Loop.Wake(go, false);
+                if (now) foreach (var c in go.comps.ToArray()) Loop.Wake(c);
                 else foreach (var c in go.comps.ToArray()) if (c is MonoBehaviour mb) Loop.Disable(mb);
             }
         }
