@@ -313,6 +313,14 @@ public class JobTests
         Assert.Equal(GameManager.Instance.Score, PlayerPrefs.GetInt(StringManager.record));
     }
 
+    /// <summary>A new run that ends in a car ahead, up to the revive offer.</summary>
+    static void CrashIntoACar()
+    {
+        Drive();
+        CarAhead(-1, 8);
+        RunUntil(() => Find("UI_SaveGameMenu(Clone)").activeSelf, 5);
+    }
+
     [Fact]
     public void CrashAndRevive_WithGoldVideoOrClose()
     {
@@ -328,33 +336,25 @@ public class JobTests
         Assert.True(Find("UI_GameMenu(Clone)").activeSelf);
         RunUntil(() => Info.CurSpeed > 20, 5);
 
-        Drive();
-        CarAhead(-1, 8);
-        RunUntil(() => Find("UI_SaveGameMenu(Clone)").activeSelf, 5);
+        CrashIntoACar();
         Click("UI_SaveGameMenu(Clone)/Panel/Button_Coins");
         Assert.True(Find("UI_BuyGoldMenu(Clone)").activeSelf);
         Click("UI_BuyGoldMenu(Clone)/Panel/Button_Close");
         Assert.Equal(GameStatus.GameOver, GameManager.Instance.Status);
 
-        Drive();
-        CarAhead(-1, 8);
-        RunUntil(() => Find("UI_SaveGameMenu(Clone)").activeSelf, 5);
+        CrashIntoACar();
         Click("UI_SaveGameMenu(Clone)/Panel/Button_Coins");
         UnityEngine.Purchasing.StandardPurchasingModule.PaysForPurchases = true;
         Click("UI_BuyGoldMenu(Clone)/Panel/Pack1");
         Assert.Equal(GameStatus.Running, GameManager.Instance.Status);
         Assert.Equal(400, GameManager.Instance.Gold);
 
-        Drive();
-        CarAhead(-1, 8);
-        RunUntil(() => Find("UI_SaveGameMenu(Clone)").activeSelf, 5);
+        CrashIntoACar();
         Click("UI_SaveGameMenu(Clone)/Panel/Button_Video");
         Run(0.1f);
         Assert.Equal(GameStatus.Running, GameManager.Instance.Status);
 
-        Drive();
-        CarAhead(-1, 8);
-        RunUntil(() => Find("UI_SaveGameMenu(Clone)").activeSelf, 5);
+        CrashIntoACar();
         Run(3.1f);
         Assert.Equal(GameStatus.GameOver, GameManager.Instance.Status);
         Assert.True(Find("UI_GameOver(Clone)").activeSelf);
