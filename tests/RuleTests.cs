@@ -291,6 +291,31 @@ public class RuleTests
     }
 
     [Fact]
+    public void AutoGod_TheFirstHitsInvincibilityEndsOnceSoALaterRushKeepsItsOwn()
+    {
+        Fresh();
+        PlayerPrefs.SetInt("PlayerCar3", 1);
+        PlayerPrefs.SetInt("CurSelectIndex", 2);
+        Scenes.Load("game1");
+        Run(0.1f);
+        Click("UI_SelectCarMenu(Clone)/Panel/Button_Start");
+        RunUntil(() => GameManager.Instance.Status == GameStatus.Running, 5);
+        var first = CarAhead(-1, 8);
+        RunUntil(() => first.GetComponent<Rigidbody>().velocity.z > 0, 2);
+        Run(2);
+        int ends = 0;
+        GameManager.Instance.onGodEnd += () => ends++;
+        Touch(true);
+        Run(1.2f);
+        var other = CarAhead(-1, 8);
+        RunUntil(() => other.GetComponent<Rigidbody>().velocity.z > 30, 2);
+        Assert.Equal(GameStatus.Running, GameManager.Instance.Status);
+        Touch(false);
+        Run(0.5f);
+        Assert.Equal(1, ends);
+    }
+
+    [Fact]
     public void Road_SwitchesThroughATransitionAfterKeepNumPieces()
     {
         Drive();
