@@ -137,7 +137,9 @@ public static class Scenes
         var uiTips = tips.gameObject.AddComponent<UI_Tips>();
         foreach (var side in new[] { "left", "mid", "right" })
         {
-            var image = ButtonAt(tips, "Panel/Image_" + side, uiTips, side == "left" ? "onClickLeft" : side == "mid" ? "onClickMid" : "onClickRight");
+            var suffix = char.ToUpper(side[0]) + side.Substring(1);
+            var image = ButtonAt(tips, "Panel/Image_" + side, uiTips, "onClick" + suffix);
+            image.onClick.AddPersistentListener(uiTips, "hide" + suffix);
             var tc = image.gameObject.AddComponent<TweenColor>();
             tc.playAwake = false; tc.duration = 0.3f; tc.beginColor = Color.clear;
             image.gameObject.SetActive(false);
@@ -373,6 +375,7 @@ public static class Scenes
     static GameObject SelectCarMenu() => Menu<UI_SelectCarMenu>("UI_SelectCarMenu", (root, ui) =>
     {
         ui.open = Art("sound_on"); ui.close = Art("sound_off");
+        ui.onHide.AddPersistentListener(root.gameObject, "SetActive", false);
         foreach (var side in new[] { "Left", "Right" })
         {
             ButtonAt(root, "Panel/Select" + side + "Car/Image_Select" + side + "Car");

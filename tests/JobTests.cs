@@ -153,6 +153,7 @@ public class JobTests
         Stand();
         var gate = Find("First_Way/gate").transform;
         Click(Menu + "Button_Start");
+        Assert.False(Find("UI_SelectCarMenu(Clone)").activeSelf);
         var car = SelectCarManager.Instance.CurPlayerTrans;
         Assert.Equal("Player", car.tag);
         Assert.Null(car.parent);
@@ -176,8 +177,11 @@ public class JobTests
         Assert.Empty(CarController.Instance.carList.Where(c => c.carType != CarType.di_shi));
         GuidTipsManager.Instance.onLeft();
         Assert.Equal(0, Time.timeScale);
+        Run(0.1f);
         Click("UI_Tips/Panel/Image_right");
         Assert.Equal(1, Time.timeScale);
+        Run(0.5f);
+        Assert.False(Find("UI_Tips/Panel/Image_right").activeSelf);
         RunUntil(() => Find("UI_Tips/Panel/Image_left").activeSelf, 15);
         Click(GameMenu.Replace("UI_GameMenu(Clone)", "UI_Tips") + "Image_left");
         RunUntil(() => Find("UI_Tips/Panel/Image_mid").activeSelf, 15);
