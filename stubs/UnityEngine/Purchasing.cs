@@ -1,5 +1,6 @@
 // Stand-in for Unity's in-app purchasing store. It initializes with the products added to the
-// builder and answers unpaid: a purchase fails unless a test's own call set PaysForPurchases.
+// builder and answers unpaid, on a later frame than the purchase: a purchase fails unless a test's
+// own call set PaysForPurchases.
 // Restoring reports false. Prices and titles are set by whoever sets the store up.
 using System;
 using System.Collections.Generic;
@@ -68,11 +69,28 @@ namespace UnityEngine.Purchasing
             public ProductCollection products { get; } = new ProductCollection();
             public void InitiatePurchase(Product product)
             {
-                if (StandardPurchasingModule.PaysForPurchases) listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
-                else listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+                var answer = new GameObject("[StoreAnswer]").AddComponent<Answer>();
+                answer.listener = listener; answer.product = product;
+                Object.DontDestroyOnLoad(answer.gameObject);
             }
             public T GetExtension<T>() => (T)(object)this;
             public void RestoreTransactions(Action<bool> callback) => callback(false);
+        }
+
+        /// <summary>Answers a purchase on the second frame after it began, as a store's dialog takes a moment.</summary>
+        class Answer : MonoBehaviour
+        {
+            internal IStoreListener listener;
+            internal Product product;
+            bool waited;
+
+            void Update()
+            {
+                if (!waited) { waited = true; return; }
+                if (StandardPurchasingModule.PaysForPurchases) listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
+                else listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+                Destroy(gameObject);
+            }
         }
 
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
