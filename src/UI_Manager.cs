@@ -52,6 +52,13 @@ public class UI_Manager : MonoBehaviour {
 		// Runs in Start, after every Awake has set its singleton, so Instance lookups here are
 		// valid.
 		showUI("UI_SelectCarMenu(Clone)");
+		// The sign-in opens at the first launch of each day, one of the seven days further each time.
+		if (System.DateTime.Today.DayOfYear != PlayerPrefs.GetInt ("SignInToday")) {
+			PlayerPrefs.SetInt ("SignInToday",System.DateTime.Today.DayOfYear);
+			int day = PlayerPrefs.GetInt ("SignInDay",0);
+			PlayerPrefs.SetInt ("SignInDay",(day + 1) % 7);
+			ShowSignIn (day);
+		}
 		SelectCarManager.Instance.onStartGameClick += OnStartGameClick;
 		GameManager.Instance.onGameStart += OnGameStart;
 		GameManager.Instance.onShowSaveGame += OnShowSaveGame;

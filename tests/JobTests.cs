@@ -495,19 +495,30 @@ public class JobTests
     }
 
     [Fact]
-    public void SignIn_ShowsTheDaysAndAClaimAddsTheCoins()
+    public void SignIn_OpensAtTheDaysFirstLaunchAndAClaimAddsTheCoins()
     {
         Stand(gold: 5);
-        UI_Manager.Instance.ShowSignIn(2);
         var panel = Find("UI_SignIn(Clone)").GetComponent<UI_SignIn>();
-        Assert.True(panel.childs[1].Find("Image_Mask").gameObject.activeSelf);
-        Assert.Equal("day_today", panel.childs[2].GetComponent<Image>().sprite.name);
-        Assert.False(panel.childs[3].Find("Image_Mask").gameObject.activeSelf);
+        Assert.True(panel.gameObject.activeSelf);
+        Assert.Equal("day_today", panel.childs[0].GetComponent<Image>().sprite.name);
         Click("UI_SignIn(Clone)/Panel/Button_Claim");
-        Assert.Equal(155, GameManager.Instance.Gold);
-        Assert.True(panel.childs[2].Find("Image_Mask").gameObject.activeSelf);
+        Assert.Equal(55, GameManager.Instance.Gold);
         Run(2.1f);
         Assert.False(panel.gameObject.activeSelf);
+        Scenes.Load("game2");
+        Run(0.1f);
+        Assert.Null(Find("UI_SignIn(Clone)"));
+
+        PlayerPrefs.SetInt("SignInToday", DateTime.Today.DayOfYear - 1);
+        Scenes.Load("game1");
+        Run(0.1f);
+        panel = Find("UI_SignIn(Clone)").GetComponent<UI_SignIn>();
+        Assert.True(panel.childs[0].Find("Image_Mask").gameObject.activeSelf);
+        Assert.Equal("day_today", panel.childs[1].GetComponent<Image>().sprite.name);
+        Assert.False(panel.childs[2].Find("Image_Mask").gameObject.activeSelf);
+        Click("UI_SignIn(Clone)/Panel/Button_Claim");
+        Assert.Equal(155, GameManager.Instance.Gold);
+        Assert.True(panel.childs[1].Find("Image_Mask").gameObject.activeSelf);
     }
 
     [Fact]
