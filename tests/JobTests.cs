@@ -189,7 +189,7 @@ public class JobTests
         Run(0.5f);
         Assert.False(Find("UI_Tips/Panel/Image_right").activeSelf);
         RunUntil(() => Find("UI_Tips/Panel/Image_left").activeSelf, 15);
-        Click(GameMenu.Replace("UI_GameMenu(Clone)", "UI_Tips") + "Image_left");
+        Click("UI_Tips/Panel/Image_left");
         RunUntil(() => Find("UI_Tips/Panel/Image_mid").activeSelf, 15);
         Touch(true);
         Assert.Equal(GameStatus.Running, GameManager.Instance.Status);
