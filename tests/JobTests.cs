@@ -180,7 +180,7 @@ public class JobTests
         RunUntil(() => Find("UI_Tips/Panel/Image_right").activeSelf, 15);
         Assert.Equal(GameStatus.Guide, GameManager.Instance.Status);
         Assert.Equal(0, Time.timeScale);
-        Assert.Empty(CarController.Instance.carList.Where(c => c.carType != CarType.di_shi));
+        Assert.DoesNotContain(CarController.Instance.carList, c => c.carType != CarType.di_shi);
         GuidTipsManager.Instance.onLeft();
         Assert.Equal(0, Time.timeScale);
         Run(0.1f);
