@@ -463,10 +463,8 @@ public static class Scenes
         }
     });
 
-    static GameObject SignIn()
+    static GameObject SignIn() => Menu<UI_SignIn>("UI_SignIn", (root, ui) =>
     {
-        var root = UiRoot("UI_SignIn");
-        var ui = root.gameObject.AddComponent<UI_SignIn>();
         ui.buttonBg_small = Art("day_today"); ui.buttonBg_blue = Art("day");
         ui.childs = new Transform[7];
         for (int i = 0; i < 7; i++)
@@ -476,17 +474,13 @@ public static class Scenes
             Ui<Image>(root, "Panel/Day" + (i + 1) + "/Image_Mask").gameObject.SetActive(false);
         }
         ButtonAt(root, "Panel/Button_Claim", ui, "OnClick");
-        return root.gameObject.MakePrefab();
-    }
+    });
 
-    static GameObject SelfRecommend()
+    static GameObject SelfRecommend() => Menu<SelfRecommendView>("SelfRecommendView", (root, ui) =>
     {
-        var root = UiRoot("SelfRecommendView");
-        root.gameObject.AddComponent<SelfRecommendView>();
         Ui<Image>(root, "Panel").color = Color.clear;
         ButtonAt(root, "Panel/Image_SelfRecommend");
         ButtonAt(root, "Panel/Image_SelfRecommend/Button_Open");
         ButtonAt(root, "Panel/Image_SelfRecommend/Button_Close");
-        return root.gameObject.MakePrefab();
-    }
+    });
 }
