@@ -128,8 +128,7 @@ namespace DG.Tweening
             return n;
         }
 
-        public static int Kill(object targetOrId, bool complete = false) =>
-            Each(targetOrId, t => { if (complete) t.Complete(); else t.active = false; });
+        public static int Kill(object targetOrId, bool complete = false) => Each(targetOrId, t => t.Kill(complete));
     }
 
     public static class TweenSettingsExtensions
@@ -141,7 +140,7 @@ namespace DG.Tweening
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { if (t != null) t.independent = isIndependentUpdate; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onComplete = action; return t; }
         public static void Complete(this Tween t) => t?.Complete();
-        public static void Kill(this Tween t, bool complete = false) { if (t == null) return; if (complete) t.Complete(); else t.active = false; }
+        public static void Kill(this Tween t, bool complete = false) { if (complete) t?.Complete(); else if (t != null) t.active = false; }
     }
 
     public static class ShortcutExtensions
@@ -158,11 +157,9 @@ namespace DG.Tweening
         public static Tweener DOLocalRotate(this Transform t, Vector3 end, float duration) => DOTween.Make(t, () => F(t.localEulerAngles), v => t.localEulerAngles = V(v), F(end), duration);
 
         static Tweener Axis(Transform t, int axis, float end, float duration, bool local) => DOTween.Make(t,
-            () => new[] { local ? Get(t.localPosition, axis) : Get(t.position, axis) },
-            v => { if (local) t.localPosition = With(t.localPosition, axis, v[0]); else t.position = With(t.position, axis, v[0]); },
+            () => new[] { local ? t.localPosition[axis] : t.position[axis] },
+            v => { var p = local ? t.localPosition : t.position; p[axis] = v[0]; if (local) t.localPosition = p; else t.position = p; },
             new[] { end }, duration);
-        static float Get(Vector3 p, int axis) => axis == 0 ? p.x : axis == 1 ? p.y : p.z;
-        static Vector3 With(Vector3 p, int axis, float v) { if (axis == 0) p.x = v; else if (axis == 1) p.y = v; else p.z = v; return p; }
 
         public static Tweener DOMoveY(this Transform t, float end, float duration) => Axis(t, 1, end, duration, false);
         public static Tweener DOMoveZ(this Transform t, float end, float duration) => Axis(t, 2, end, duration, false);

@@ -76,9 +76,8 @@ namespace UnityEngine
         {
             var text = message == null ? "Null" : message.ToString();
             Console.WriteLine(text);
-            logCallback(text, type);
+            Application.logCallback?.Invoke(text, string.Empty, type);
         }
-        static void logCallback(string text, LogType type) => Application.logCallback?.Invoke(text, string.Empty, type);
         public static void Log(object message) => Write(message, LogType.Log);
         public static void LogWarning(object message) => Write(message, LogType.Warning);
         public static void LogError(object message) => Write(message, LogType.Error);

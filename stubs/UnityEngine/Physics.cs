@@ -138,8 +138,7 @@ namespace UnityEngine
                 bool miss = false;
                 for (int k = 0; k < 3 && !miss; k++)
                 {
-                    float o = k == 0 ? origin.x : k == 1 ? origin.y : origin.z, v = k == 0 ? d.x : k == 1 ? d.y : d.z;
-                    float lo = k == 0 ? min.x : k == 1 ? min.y : min.z, hi = k == 0 ? max.x : k == 1 ? max.y : max.z;
+                    float o = origin[k], v = d[k], lo = min[k], hi = max[k];
                     if (Math.Abs(v) < 1e-8f) { miss = o < lo || o > hi; continue; }
                     float t1 = (lo - o) / v, t2 = (hi - o) / v;
                     if (t1 > t2) (t1, t2) = (t2, t1);
@@ -149,7 +148,7 @@ namespace UnityEngine
                 }
                 if (miss || axis < 0 || tmin > best) continue;
                 var n = Vector3.zero;
-                if (axis == 0) n.x = -Math.Sign(d.x); else if (axis == 1) n.y = -Math.Sign(d.y); else n.z = -Math.Sign(d.z);
+                n[axis] = -Math.Sign(d[axis]);
                 best = tmin; found = true;
                 hitInfo = new RaycastHit { point = origin + d * tmin, normal = n, distance = tmin, collider = box };
             }
