@@ -42,8 +42,8 @@ public static class Program
                 Frames((int)Math.Round(float.Parse(cmd[1], CultureInfo.InvariantCulture) / FrameTime));
                 break;
             case "click":
-                var button = Find(cmd[1])?.GetComponent<Button>();
-                if (button != null && button.enabled && button.interactable && button.gameObject.activeInHierarchy) button.onClick.Invoke();
+                var button = Clickable(cmd[1]);
+                if (button != null) button.onClick.Invoke();
                 else Console.WriteLine("no clickable button at " + cmd[1]);
                 Frames(1);
                 break;
@@ -78,6 +78,13 @@ public static class Program
             int ahead = (int)((i + 1) * FrameTime * 1000 - clock.ElapsedMilliseconds);
             if (ahead > 0) Thread.Sleep(ahead);
         }
+    }
+
+    /// <summary>The button at a path, if a player can press it.</summary>
+    public static Button Clickable(string path)
+    {
+        var button = Find(path)?.GetComponent<Button>();
+        return button != null && button.enabled && button.interactable && button.gameObject.activeInHierarchy ? button : null;
     }
 
     /// <summary>The object at a path from a root, active or not.</summary>

@@ -79,8 +79,8 @@ static class Game
     /// <summary>Clicks a button as a player can: only an active, enabled one.</summary>
     public static void Click(string path)
     {
-        var b = Get<Button>(path);
-        Assert.True(b.enabled && b.gameObject.activeInHierarchy, path + " is not clickable");
+        var b = Program.Clickable(path);
+        Assert.True(b != null, path + " is not clickable");
         b.onClick.Invoke();
         Run(1f / 60);
     }
