@@ -39,16 +39,16 @@ public class InputManager : MonoBehaviour
     {
         if (_curInput != null)
         {
-            InputType inputType = InputType.Enum_None;
-            // Only Began and Ended phases produce events here, and both map to the mid action. The
-            // other input types arrive only through direct calls to distributeInputInfo.
+            // Only Began, Ended and Canceled phases produce events here, and all map to the mid
+            // action. The other input types arrive only through direct calls to distributeInputInfo.
             for (int i = 0; i < Input.touchCount; i++)
             {
+                InputType inputType = InputType.Enum_None;
                 if (Input.touchCount > 0)
                 {
-                    // Touches over any UI raycast target are ignored, so pressing a button does
-                    // not also drive the car.
-                    if (IsPointerOverUIObject(Input.GetTouch(i).position))
+                    // Touches that begin over any UI raycast target are ignored, so pressing a
+                    // button does not also drive the car; a release counts anywhere.
+                    if (Input.GetTouch(i).phase == TouchPhase.Began && IsPointerOverUIObject(Input.GetTouch(i).position))
                     {
                     }
                     else if (Input.GetTouch(i).phase == TouchPhase.Began)  // 摇杆，滑动，按住不放
@@ -58,7 +58,7 @@ public class InputManager : MonoBehaviour
                         _fingerID = Input.GetTouch(i).fingerId;
                         inputType = InputType.Enum_SceneScreenMid_Begin;
                     }
-                    else if (Input.GetTouch(i).phase == TouchPhase.Ended)
+                    else if (Input.GetTouch(i).phase == TouchPhase.Ended || Input.GetTouch(i).phase == TouchPhase.Canceled)
                     { // 松开
                         if (_fingerID == Input.GetTouch(i).fingerId)
                         {

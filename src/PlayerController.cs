@@ -243,6 +243,9 @@ public class PlayerController : MonoBehaviour
                 {
                     _pca.useGod = true;
                     isGodStatus = true;
+                    // Update ends god status once curTime reaches godStatusMustTime, so it waits
+                    // autoGodTime from here.
+                    curTime = godStatusMustTime - GameData.Instance.autoGodTime;
                     // Re-enters this method with isGodStatus set, so the hit is handled by the god
                     // branch above.
                     OnTriggerEnter(other);

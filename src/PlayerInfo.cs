@@ -33,6 +33,7 @@ public class PlayerInfo : MonoBehaviour
     public float CurSpeed = 20;
 
     private bool _bPressOn = false;
+    private Tweener _speedTween;
 
     public float MaxSpeed { get { return _maxSpeed; } }
 
@@ -73,7 +74,7 @@ public class PlayerInfo : MonoBehaviour
     public void OnSpeedChanged()
     {
         // Duration keeps the rate constant: from 20 to 30 at Amount 3 takes about 3.3 s.
-        DOTween.To(() => CurSpeed, OnSpeed, CurMaxSpeed, Mathf.Abs(CurMaxSpeed - CurSpeed) / Amount).OnComplete(() =>
+        _speedTween = DOTween.To(() => CurSpeed, OnSpeed, CurMaxSpeed, Mathf.Abs(CurMaxSpeed - CurSpeed) / Amount).OnComplete(() =>
         {
 
         });
@@ -81,6 +82,8 @@ public class PlayerInfo : MonoBehaviour
     //碰到障碍物踩刹车
     public void OnBrake()
     {
+        // A running speed-up would keep raising CurSpeed after the brake has stopped the car.
+        _speedTween.Kill();
         DOTween.To(() => CurSpeed, OnSpeed, 0, fCollider2BoomTime).OnComplete(() =>
         {
             // The save check runs only after the car has fully stopped.

@@ -113,17 +113,18 @@ public class ScrollRectSnap : UIBehaviour, IBeginDragHandler, IInitializePotenti
 		gridPannel.DOAnchorPos (new Vector2 (index * -childDistance, gridPannel.anchoredPosition.y),0.5f);
 	}
 
-	public virtual void OnBeginDrag(PointerEventData eventData){}
+	public virtual void OnBeginDrag(PointerEventData eventData){
+		OnBeginDrag();
+	}
 	public virtual void OnDrag(PointerEventData eventData){}
 	public virtual void OnEndDrag(PointerEventData eventData){
 		OnEndDrag();
 	}
 	public virtual void OnScroll(PointerEventData data){}
 	/// <summary>
-	/// Dragging starts at the first press, so snapping stops as soon as the user touches.
+	/// Dragging starts with the drag itself, so a press that does not drag leaves snapping on.
 	/// </summary>
 	public virtual void OnInitializePotentialDrag (PointerEventData eventData) {
-		OnBeginDrag ();
 	}
 	public virtual void Rebuild(CanvasUpdate executing){}
 	public virtual void LayoutComplete () { }

@@ -51,6 +51,8 @@ public class UI_SignIn : MonoBehaviour {
 			childs[_index].GetComponent<Image>().sprite = buttonBg_blue;
 			childs[_index].FindChild("Image_Mask").gameObject.SetActive(true);
 			GameManager.Instance.Gold += getCoins[_index];
+			// A second tap before the panel closes grants nothing.
+			_index = -1;
 		}
 		Timer.addTimer (2000, delegate {
 			gameObject.SetActive(false);

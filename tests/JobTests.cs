@@ -233,7 +233,7 @@ public class JobTests
         Assert.Equal(2, SelectCarManager.Instance.PlayerCarAttribute.curBadState);
         RunUntil(() => other.GetComponent<Rigidbody>().velocity.z > 30, 2);
         Assert.Equal(GameStatus.Running, GameManager.Instance.Status);
-        Touch(false);
+        Input.CancelTouch();
         Run(0.5f);
         Assert.Equal(1, SelectCarManager.Instance.PlayerCarAttribute.curBadState);
     }
@@ -297,6 +297,7 @@ public class JobTests
         RunUntil(() => gm.Status != GameStatus.Running, 1);
         Assert.NotNull(Find("EmptyCar(Clone)"));
         RunUntil(() => Find("UI_SaveGameMenu(Clone)").activeSelf, 5);
+        Run(0.1f);
         Assert.Equal(0, Info.CurSpeed);
     }
 
@@ -338,6 +339,8 @@ public class JobTests
         CarAhead(-1, 8);
         RunUntil(() => GameManager.Instance.Status == GameStatus.Crash, 2);
         RunUntil(() => Find("UI_SaveGameMenu(Clone)").activeSelf, 3);
+        Run(0.1f);
+        Assert.Equal(0, Info.CurSpeed);
         Assert.Equal("100", Text("UI_SaveGameMenu(Clone)/Panel/Button_Coins/Image_Conis/Text_Coins"));
         Click("UI_SaveGameMenu(Clone)/Panel/Button_Coins");
         Assert.Equal(50, GameManager.Instance.Gold);
@@ -501,6 +504,7 @@ public class JobTests
         var panel = Find("UI_SignIn(Clone)").GetComponent<UI_SignIn>();
         Assert.True(panel.gameObject.activeSelf);
         Assert.Equal("day_today", panel.childs[0].GetComponent<Image>().sprite.name);
+        Click("UI_SignIn(Clone)/Panel/Button_Claim");
         Click("UI_SignIn(Clone)/Panel/Button_Claim");
         Assert.Equal(55, GameManager.Instance.Gold);
         Run(2.1f);

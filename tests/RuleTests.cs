@@ -198,6 +198,7 @@ public class RuleTests
         snap.childs = items;
         string centered = null;
         snap.onCenter += go => centered = go.name;
+        snap.OnInitializePotentialDrag(null);
         Run(2);
         Assert.Equal("item2", centered);
         Assert.Equal(-400, ((RectTransform)grid).anchoredPosition.x, 0);
@@ -302,6 +303,9 @@ public class RuleTests
         RunUntil(() => GameManager.Instance.Status == GameStatus.Running, 5);
         var first = CarAhead(-1, 8);
         RunUntil(() => first.GetComponent<Rigidbody>().velocity.z > 0, 2);
+        var second = CarAhead(-1, 8);
+        RunUntil(() => second.GetComponent<Rigidbody>().velocity.z > 0, 1);
+        Assert.Equal(GameStatus.Running, GameManager.Instance.Status);
         Run(2);
         int ends = 0;
         GameManager.Instance.onGodEnd += () => ends++;

@@ -46,10 +46,16 @@ namespace UnityEngine
             touches.Add(new Touch { fingerId = 0, position = new Vector2(Screen.width / 2, Screen.height / 2), phase = down ? TouchPhase.Began : TouchPhase.Ended });
         }
 
+        /// <summary>Host call: the system cancels the finger, as for an incoming call.</summary>
+        public static void CancelTouch()
+        {
+            for (int i = 0; i < touches.Count; i++) { var t = touches[i]; t.phase = TouchPhase.Canceled; touches[i] = t; }
+        }
+
         internal static void EndFrame()
         {
             for (int i = touches.Count - 1; i >= 0; i--)
-                if (touches[i].phase == TouchPhase.Ended) touches.RemoveAt(i);
+                if (touches[i].phase >= TouchPhase.Ended) touches.RemoveAt(i);
                 else { var t = touches[i]; t.phase = TouchPhase.Stationary; touches[i] = t; }
         }
     }
