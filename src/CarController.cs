@@ -162,8 +162,7 @@ public class CarController : MonoBehaviour
             {
                 CarType carType = getCarType();
 
-                // Tracks a run of the same type. A different type clears the list without adding
-                // itself.
+                // Tracks a run of the same type. A different type starts a new run.
                 if (this._checkSameCar.Count == 0)
                 {
                     this._checkSameCar.Add(carType);
@@ -175,6 +174,7 @@ public class CarController : MonoBehaviour
                 else
                 {
                     this._checkSameCar.Clear();
+                    this._checkSameCar.Add(carType);
                 }
 
                 // Once the run exceeds theSameCarDown, the type is redrawn until it differs. For

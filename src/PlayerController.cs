@@ -430,6 +430,9 @@ public class PlayerController : MonoBehaviour
         _bc.isTrigger = true;
         transform.rotation = Quaternion.identity;
         _rigidbody.useGravity = false;
+        // A later crash lands and brakes as the first one did.
+        isFirstColliderRoad = true;
+        isCollisionCar = false;
 
         // Snaps x to the lane centre, undoing any sideways drift from the crash.
         _rigidbody.position = new Vector3(curRoad * GameManager.Instance.RoadDis, 0, _rigidbody.position.z);

@@ -90,9 +90,9 @@ public class PlayerEffect : MonoBehaviour
     public void GameOverSmoke()
     {
         GameObject GameOverSmokeEffect = PoolManager.Pools["GameOverSmokeEffect"].Spawn("GameOverSmokeEffect").gameObject;
-        // A component is added on every spawn, so a pooled instance reused later picks up another
-        // follower.
-        var comp = GameOverSmokeEffect.AddComponent<SimpleFollowTarget>();
+        // A pooled instance reused later keeps the follower it got on its first spawn.
+        var comp = GameOverSmokeEffect.GetComponent<SimpleFollowTarget>();
+        if (comp == null) comp = GameOverSmokeEffect.AddComponent<SimpleFollowTarget>();
         comp.target = transform.FindChild("GameOverSmokeEffect");
         GameOverSmokeEffect.transform.rotation = Quaternion.Euler(new Vector3(-90, 0, 0));
     }

@@ -82,9 +82,8 @@ public class UI_CountdownMenu : MonoBehaviour
 		{
 			onCountdown((int)_fCurTime);
 			
-			// The step is fixed per frame, not Time.deltaTime, so it assumes about 60 fps; at 30
-			// fps a 3 second countdown takes about 6 seconds.
-			_fCurTime -= 0.0166667f;
+			// Unscaled time, so the countdown keeps its length at any frame rate or timeScale.
+			_fCurTime -= Time.unscaledDeltaTime;
 			
 			if(_fCurTime <= 0)
 			{

@@ -232,8 +232,8 @@ public class UI_GameMenu :UI_Base {
         _tp.beginPos = _efPos;
         _tp.endPos = EnergyIconTrans.anchoredPosition;
         _tp.playForward();
-        // A listener is added on every spawn and never removed, so a reused pooled image runs
-        // every fade it has collected.
+        // A reused pooled image drops the fade it got on an earlier spawn.
+        _tp.onForwardComplete.RemoveAllListeners();
         _tp.onForwardComplete.AddListener(() =>
         {
             energyImage.GetComponent<Image>().DOColor(Color.clear,0.2f);

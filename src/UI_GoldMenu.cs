@@ -40,6 +40,7 @@ public class UI_GoldMenu : MonoBehaviour
 		GameManager.Instance.onGameOver+=OnGameOver;
 
 		text_Gold.text = GameManager.Instance.Gold.ToString();
+		_tnc.endValue = GameManager.Instance.Gold;
 	}
     void OnDestroy()
     {
@@ -49,9 +50,8 @@ public class UI_GoldMenu : MonoBehaviour
     }
 	void OnGoldChanged()
 	{
-		// The count-up starts at gold minus the run's reward, so it is only right when the change
-		// is the reward itself; other changes also begin from that amount.
-		_tnc.beginValue = GameManager.Instance.Gold-GameManager.Instance.getRewardGold ();
+		// The count-up starts at the amount shown before the change.
+		_tnc.beginValue = _tnc.endValue;
 		_tnc.endValue = GameManager.Instance.Gold;
 		_tnc.playForward ();
 	}

@@ -71,15 +71,12 @@ public class UI_LangText : MonoBehaviour {
 			{
 				System.Text.StringBuilder _sb=new System.Text.StringBuilder();
 				
-				// The template is split on splitStr as a regex, and each piece that isn't empty
-				// has the score appended, so "Best @best" with a score of 120 gives "Best 120".
+				// The template is split on splitStr as a regex, and the score goes between the
+				// pieces, so "Best @best" with a score of 120 gives "Best 120".
 				string[] _arr = Regex.Split(zh, splitStr, RegexOptions.IgnoreCase);
 				for(int i=0;i<_arr.Length;i++)
 				{
-					if(_arr[i]!=string.Empty)
-					{
-						_sb.Append( _arr[i]+score);
-					}
+					_sb.Append(i < _arr.Length - 1 ? _arr[i]+score : _arr[i]);
 				}
 				_zh=_sb.ToString();
 			}
@@ -105,10 +102,7 @@ public class UI_LangText : MonoBehaviour {
 				string[] _arr = Regex.Split(en, splitStr, RegexOptions.IgnoreCase);
 				for(int i=0;i<_arr.Length;i++)
 				{
-					if(_arr[i]!=string.Empty)
-					{
-						_sb.Append( _arr[i]+score);
-					}
+					_sb.Append(i < _arr.Length - 1 ? _arr[i]+score : _arr[i]);
 				}
 				_en=_sb.ToString();
 			}

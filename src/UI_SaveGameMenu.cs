@@ -41,21 +41,17 @@ public class UI_SaveGameMenu : UI_Base
 		Button_Coins.onClick.AddListener(OnClickSaveByGold);
 		Button_Video.onClick.AddListener(OnClickSaveByWatchVideo);
 		GameManager.Instance.onSaveGame += OnSaveGame;
-
-
-		// Video availability is checked only once, in init; if none is ready then, the button
-		// stays grey and disabled.
-		bool canShowVideo = (TalnonexAds.Ads.canShowVideo (1, StringManager.unityZoneId) == 1);
-
-		if (!canShowVideo) {
-			Button_Video.enabled = false;
-			Button_Video.image.color = Color.gray;
-		}
 	}
 
 	public override void show ()
 	{
 		base.show ();
+
+		// Video availability is checked at each offer; while none is ready, the button is grey
+		// and disabled.
+		bool canShowVideo = (TalnonexAds.Ads.canShowVideo (1, StringManager.unityZoneId) == 1);
+		Button_Video.enabled = canShowVideo;
+		Button_Video.image.color = canShowVideo ? Color.white : Color.gray;
 
 		Text_Coins.text = GameManager.Instance.getSaveGameGold().ToString();
 		// Each countdown tick plays a click sound; when the countdown ends it behaves like

@@ -52,6 +52,7 @@ public class RuleTests
         var fired = new List<string>();
         int now = (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
         events.registerTimeEventListener("box", fired.Add, 60, 2);
+        Assert.Equal(-1, events.remainingTime("box"));
         Run(0.1f);
         Assert.InRange(events.remainingTime("box"), 59, 60);
         Assert.Equal(2, events.times("box"));
@@ -124,6 +125,8 @@ public class RuleTests
         Assert.Equal("start done back ", log);
         Assert.Equal(Color.clear, text.color);
         Assert.Equal(Vector2.zero, ((RectTransform)go.transform).anchoredPosition);
+        color.playReverse();
+        Assert.Equal(Color.white, text.color);
 
         var world = new GameObject("moves");
         var move = world.AddComponent<TweenTransPosition>();
@@ -265,8 +268,8 @@ public class RuleTests
         Assert.Contains(waves, w => w.Length == 2);
 
         var types = waves.SelectMany(w => w).Select(c => c.type).ToList();
-        for (int i = 0; i + cars.theSameCarDown + 1 < types.Count; i++)
-            Assert.True(types.Skip(i).Take(cars.theSameCarDown + 2).Distinct().Count() > 1, "same type run at " + i);
+        for (int i = 0; i + cars.theSameCarDown < types.Count; i++)
+            Assert.True(types.Skip(i).Take(cars.theSameCarDown + 1).Distinct().Count() > 1, "same type run at " + i);
 
         int run = 0, last = 0;
         foreach (var w in waves)
@@ -431,7 +434,7 @@ public class RuleTests
     }
 
     [Fact]
-    public void LangText_FillsTheScoreIntoEachPiece()
+    public void LangText_FillsTheScoreBetweenThePieces()
     {
         Environment.SetEnvironmentVariable("LOCALE_LANGUAGE", "en");
         Drive();
@@ -442,7 +445,7 @@ public class RuleTests
         lang.en = "SCORE @score M"; lang.splitStr = "@score"; lang.enSize = 30; lang.bReSize = true;
         lang.show();
         int score = GameManager.Instance.Score;
-        Assert.Equal("SCORE " + score + " M" + score, go.GetComponent<Text>().text);
+        Assert.Equal("SCORE " + score + " M", go.GetComponent<Text>().text);
         Assert.Equal(go.GetComponent<Text>().preferredWidth, ((RectTransform)go.transform).sizeDelta.x);
         Environment.SetEnvironmentVariable("LOCALE_LANGUAGE", null);
     }

@@ -22,8 +22,9 @@ namespace GaldeVex{
 
 		public void registerTimeEventListener(string eventName, MyEventArgs handler, int interval, int repeat)
 		{
-			// One event is shared by all event names, and the handler receives the name. Each call
-			// adds the handler again, so registering twice fires it twice.
+			// One event is shared by all event names, and the handler receives the name. A handler
+			// is added once, however often it registers.
+			onEventTrigger -= handler;
 			onEventTrigger += handler;
 			recordEventData(eventName,interval,repeat, false);
 			addEventMap(eventName, interval, repeat);
@@ -31,6 +32,7 @@ namespace GaldeVex{
 
 		public void reRegisterTimeEventListener(string eventName, MyEventArgs handler, int interval, int repeat)
 		{ 
+			onEventTrigger -= handler;
 			onEventTrigger += handler;
 			recordEventData(eventName,interval,repeat, true);
 			addEventMap(eventName, interval, repeat);
@@ -79,7 +81,8 @@ namespace GaldeVex{
 				return -1;
 
 			Dictionary<string,int> value = myDictionary[eventName];
-			return value["remaining"];
+			int remaining;
+			return value.TryGetValue("remaining", out remaining) ? remaining : -1;
 
 		}
 

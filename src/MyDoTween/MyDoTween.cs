@@ -133,12 +133,10 @@ namespace MyDoTween
 
         public override void playReverse()
         {
-            // Reverse starts from the previous target held in _endValue, so playForward is
-            // expected to have run first.
             if (_text != null)
-                _text.color = (Color)_endValue;
+                _text.color = endColor;
             if (_image != null)
-                _image.color = (Color)_endValue;
+                _image.color = endColor;
             _endValue = beginColor;
             base.playReverse();
         }
@@ -263,6 +261,7 @@ namespace MyDoTween
             DOTween.To(() => _curValue, (float val) => {
 					_text.text = prefix + val.ToString(format) + suffix;
 			}, (float)_endValue, duration)
+                .SetEase(ease)
                 .SetLoops(loops, loopType)
                 .SetDelay(delay)
                 .OnComplete(() => {
