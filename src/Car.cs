@@ -316,7 +316,7 @@ public class Car : MonoBehaviour
 	{
 		if (GameManager.Instance.Status >= GameStatus.Crash)
 		{
-			bool b = false;
+			bool spawnedEffect = false;
 			Vector3 point = Vector3.zero;
 			if (collision.contacts.Length > 0)
 			{
@@ -325,8 +325,8 @@ public class Car : MonoBehaviour
 
 			if (collision.transform.tag == "Road")
 			{
-				// The first road contact after Init returns early. Road contacts never set b, so
-				// they never spawn an effect or a sound.
+				// The first road contact after Init returns early. Road contacts never set spawnedEffect,
+				// so they never spawn an effect or a sound.
 				if (isFirstColliderRoad)
 				{
 					isFirstColliderRoad = false;
@@ -355,19 +355,19 @@ public class Car : MonoBehaviour
 					Transform effect = PathologicalGames.PoolManager.Pools["pengzhuang"].Spawn("pengzhuang", point, transform.rotation);
 					effect.parent = this.transform;
 					PathologicalGames.PoolManager.Pools["pengzhuang"].Despawn(effect, 0.5f);
-					b = true;
+					spawnedEffect = true;
 				}
 			}
 
-			if (b)
+			if (spawnedEffect)
 			{
 				Transform playColliderObj = PathologicalGames.PoolManager.Pools["PlayCollider"].Spawn("PlayCollider", point, Quaternion.identity, transform);
 				AudioSource audioSource = playColliderObj.GetComponent<AudioSource>();
 				// Volume is the relative speed divided by fVolumMax, e.g. 30 / 100 = 0.3. It is
 				// then adjusted by the car's distance from the player.
 				audioSource.volume = collision.relativeVelocity.magnitude / fVolumMax;
-				float f = Vector3.Distance(transform.position, SelectCarManager.Instance.CurPlayerTrans.position);
-				audioSource.volume = MathfUtil.InverseLerp(f, 50f, 0, 0.1f, audioSource.volume);
+				float distance = Vector3.Distance(transform.position, SelectCarManager.Instance.CurPlayerTrans.position);
+				audioSource.volume = MathfUtil.InverseLerp(distance, 50f, 0, 0.1f, audioSource.volume);
 				AudioManager.Instance.playSound(audioSource);
 				PathologicalGames.PoolManager.Pools["PlayCollider"].Despawn(playColliderObj, 2f);
 			}
@@ -412,7 +412,7 @@ public class Car : MonoBehaviour
 	/// </summary>
 	bool isCanTurnLeft()
 	{
-		bool b = true;
+		bool canTurn = true;
 		for (int i = 0; i < CarController.Instance.carList.Count; i++)
 		{
 			Car car = CarController.Instance.carList[i];
@@ -425,19 +425,19 @@ public class Car : MonoBehaviour
 					{
 						if (pos.z >= transform.position.z - checkBehindCarDistance)
 						{
-							b = false;
+							canTurn = false;
 							break;
 						}
 					}
 				}
 			}
 		}
-		return b;
+		return canTurn;
 	}
 
 	bool isCanTurnRight()
 	{
-		bool b = true;
+		bool canTurn = true;
 		for (int i = 0; i < CarController.Instance.carList.Count; i++)
 		{
 			Car car = CarController.Instance.carList[i];
@@ -450,14 +450,14 @@ public class Car : MonoBehaviour
 					{
 						if (pos.z >= transform.position.z - checkBehindCarDistance)
 						{
-							b = false;
+							canTurn = false;
 							break;
 						}
 					}
 				}
 			}
 		}
-		return b;
+		return canTurn;
 	}
 
 	/// <summary>

@@ -22,8 +22,8 @@ public class HttpManager : MonoBehaviour {
 
 	public float timeOut = 15f;	
 	Dictionary<string,object> jsonObjects;
-	Dictionary<string,object> jsonObjects2;
-	Dictionary<string,object> jsonObjects3; 
+	Dictionary<string,object> selfRecommendJson;
+	Dictionary<string,object> savedSelfRecommendJson; 
 	string imgSavePath;
 	string fileSavePath;
 	string app_number;
@@ -214,8 +214,8 @@ public class HttpManager : MonoBehaviour {
 			// parsing here throws.
 			SaveTxtFile(www.text);
 			PlayerPrefs.SetInt ("HadRequest", 1);
-			jsonObjects2 = Json.Deserialize (www.text) as Dictionary<string, object>;
-			GameManager.pop_times = Convert.ToInt32 (jsonObjects2 ["pop_times"]);
+			selfRecommendJson = Json.Deserialize (www.text) as Dictionary<string, object>;
+			GameManager.pop_times = Convert.ToInt32 (selfRecommendJson ["pop_times"]);
 			// PopTimes counts shows today; once it reaches the server's pop_times nothing more is
 			// shown until the next day.
 			if (GameManager.pop_times > PlayerPrefs.GetInt ("PopTimes")) {
@@ -227,7 +227,7 @@ public class HttpManager : MonoBehaviour {
 				PlayerPrefs.SetInt ("PopTimes", times);
 				//是否安装
 				//没安装 则初始化图片
-				List<object> dataList = jsonObjects2 ["data"] as List<object>;
+				List<object> dataList = selfRecommendJson ["data"] as List<object>;
 				for (int i = 0; i < dataList.Count; i++) {
 					Dictionary<string,object> datajsonObjects = dataList [i] as Dictionary<string, object>; 
 					// These fields hold the chosen app; LoadImg and LoadPicFromLocal read them
@@ -294,8 +294,8 @@ public class HttpManager : MonoBehaviour {
 
 	IEnumerator LoadPicFromLocal(string path)
 	{
-		string path1 = "file:///" + path;
-		WWW w = new WWW (path1);
+		string fileUrl = "file:///" + path;
+		WWW w = new WWW (fileUrl);
 		yield return w;
 		if (w.error == null) {
 			showSelfRecommend (w.texture, openURL);
@@ -312,12 +312,12 @@ public class HttpManager : MonoBehaviour {
 	IEnumerator ReadTxtSelfRecommend(string path)
 	{
 		Debug.LogWarning (path);
-		string path1 = "file:///" + path;
-		WWW w = new WWW (path1);
+		string fileUrl = "file:///" + path;
+		WWW w = new WWW (fileUrl);
 		yield return w;
 		if (w.error == null) {
-			jsonObjects3 = Json.Deserialize (w.text) as Dictionary<string, object>;
-			GameManager.pop_times = Convert.ToInt32 (jsonObjects3 ["pop_times"]);
+			savedSelfRecommendJson = Json.Deserialize (w.text) as Dictionary<string, object>;
+			GameManager.pop_times = Convert.ToInt32 (savedSelfRecommendJson ["pop_times"]);
 			if (GameManager.pop_times > PlayerPrefs.GetInt ("PopTimes")) {
 				//弹出次数++
 				int times = PlayerPrefs.GetInt ("PopTimes");
@@ -325,7 +325,7 @@ public class HttpManager : MonoBehaviour {
 				PlayerPrefs.SetInt ("PopTimes", times);
 				//是否安装
 				//没安装 则初始化图片
-				List<object> dataList = jsonObjects3 ["data"] as List<object>;
+				List<object> dataList = savedSelfRecommendJson ["data"] as List<object>;
 				for (int i = 0; i < dataList.Count; i++) {
 					Dictionary<string,object> datajsonObjects = dataList [i] as Dictionary<string, object>; 
 					app_number = Convert.ToString (datajsonObjects ["app_number"]);
@@ -337,10 +337,10 @@ public class HttpManager : MonoBehaviour {
 						Debug.Log ("App Installed");
 						continue;
 					} else {
-						string path2 = LocalImgPath (app_number);
-						if (path2 != null && File.Exists (path2)) {
+						string picPath = LocalImgPath (app_number);
+						if (picPath != null && File.Exists (picPath)) {
 							Debug.Log ("pic文件已存在");
-							StartCoroutine (LoadPicFromLocal (path2));
+							StartCoroutine (LoadPicFromLocal (picPath));
 						} else {
 							StartCoroutine (LoadImg (image)); 
 						}

@@ -96,9 +96,9 @@ public class UI_SaveGameMenu : UI_Base
 	public void OnClickSaveByGold()
 	{
 		// Revive cost in gold, which is taken from the balance only when it is fully covered.
-		int c = GameManager.Instance.getSaveGameGold ();
-		if (GameManager.Instance.Gold >= c) {
-			GameManager.Instance.Gold -= c;
+		int cost = GameManager.Instance.getSaveGameGold ();
+		if (GameManager.Instance.Gold >= cost) {
+			GameManager.Instance.Gold -= cost;
 			GameManager.Instance.SaveGame(true);
 		} else {
 			// Pauses the countdown while the buy-gold screen is open, so the offer does not expire
