@@ -9,7 +9,7 @@ using UnityEngine.UI;
 
 public static class Program
 {
-    const float FrameTime = 1f / 60;
+    public const float FrameTime = 1f / 60;
 
     public static int Main(string[] args)
     {

@@ -51,13 +51,13 @@ static class Game
 
     public static void Run(float seconds)
     {
-        for (int i = 0; i < Math.Round(seconds * 60); i++) Loop.Frame(1f / 60);
+        for (int i = 0; i < Math.Round(seconds / Program.FrameTime); i++) Loop.Frame(Program.FrameTime);
     }
 
     /// <summary>Runs frames until the condition holds, letting real time pass for the network.</summary>
     public static void RunUntil(Func<bool> done, float seconds, int sleepMs = 1)
     {
-        for (int i = 0; i < seconds * 60 && !done(); i++) { Loop.Frame(1f / 60); Thread.Sleep(sleepMs); }
+        for (int i = 0; i < seconds / Program.FrameTime && !done(); i++) { Loop.Frame(Program.FrameTime); Thread.Sleep(sleepMs); }
         Assert.True(done(), "condition not reached in " + seconds + " s");
     }
 
@@ -82,10 +82,10 @@ static class Game
         var b = Program.Clickable(path);
         Assert.True(b != null, path + " is not clickable");
         b.onClick.Invoke();
-        Run(1f / 60);
+        Run(Program.FrameTime);
     }
 
-    public static void Touch(bool down) { Input.SetTouch(down); Run(1f / 60); }
+    public static void Touch(bool down) { Input.SetTouch(down); Run(Program.FrameTime); }
 
     public static PlayerController Player => SelectCarManager.Instance.CurPlayerController;
     public static PlayerInfo Info => SelectCarManager.Instance.CurPlayerInfo;

@@ -127,24 +127,24 @@ public class JobTests
         Click(Menu + "Button_Start");
         Assert.Equal("begin ", events);
         Assert.True(UI_Waiting.Instance.gameObject.activeSelf);
-        Run(1f / 60);
+        Run(Program.FrameTime);
         Assert.Equal("begin failed end ", events);
         Assert.False(UI_Waiting.Instance.gameObject.activeSelf);
         Assert.False(SelectCarManager.Instance.PlayerGoodsInfo.bUnLock);
-        for (int i = 0; i < 2; i++) { Click(Menu + "Button_NoAd"); Run(1f / 60); }
+        for (int i = 0; i < 2; i++) { Click(Menu + "Button_NoAd"); Run(Program.FrameTime); }
         Assert.Equal("begin failed end begin failed end begin failed end ", events);
         Assert.True(Get<Button>(Menu + "Button_NoAd").enabled);
 
         UnityEngine.Purchasing.StandardPurchasingModule.PaysForPurchases = true;
         Click(Menu + "Button_NoAd");
-        Run(1f / 60);
+        Run(Program.FrameTime);
         Assert.True(AdManager.Instance.IsBuyNoAd);
         Assert.False(Get<Button>(Menu + "Button_NoAd").enabled);
         Assert.Equal("destroy", Ads.calls.Last());
 
         Click("UI_GoldMenu/Panel/Image_GoldBG/Button_Buy");
         Click("UI_BuyGoldMenu(Clone)/Panel/Pack2");
-        Run(1f / 60);
+        Run(Program.FrameTime);
         Assert.Equal(1200, GameManager.Instance.Gold);
         Assert.False(Find("UI_BuyGoldMenu(Clone)").activeSelf);
 
@@ -359,7 +359,7 @@ public class JobTests
         Click("UI_SaveGameMenu(Clone)/Panel/Button_Coins");
         UnityEngine.Purchasing.StandardPurchasingModule.PaysForPurchases = true;
         Click("UI_BuyGoldMenu(Clone)/Panel/Pack1");
-        Run(1f / 60);
+        Run(Program.FrameTime);
         Assert.Equal(GameStatus.Running, GameManager.Instance.Status);
         Assert.Equal(400, GameManager.Instance.Gold);
 
