@@ -17,7 +17,7 @@ public class GuidTipsManager : MonoBehaviour
     TipsType _tipsType;
 
     Transform _oneCheckCar; // 检测距离时，用最前面那辆引导车
-    Transform _towCheckCar; // 检测距离时，用第二辆引导车
+    Transform _twoCheckCar; // 检测距离时，用第二辆引导车
     Transform _threeCheckCar;
     Transform _curCheckCar; // 当前对比的小车
     int _usedTimes;
@@ -112,7 +112,7 @@ public class GuidTipsManager : MonoBehaviour
         _firstCar.Speed = _secondCar.Speed = _threeCar.Speed = clearCar.Speed = tipsCarSpeed;
 
         _oneCheckCar = _firstCar.transform;
-        _towCheckCar = _secondCar.transform;
+        _twoCheckCar = _secondCar.transform;
         _threeCheckCar = _threeCar.transform;
         Transform _clearCarTrans = clearCar.transform;
 
@@ -120,7 +120,7 @@ public class GuidTipsManager : MonoBehaviour
         // 100, 150 and 200, with the clear car also at 200.
         float _posZ = SelectCarManager.Instance.CurPlayerTrans.position.z + firstCar2Player;
         _oneCheckCar.position = new Vector3(_oneCheckCar.position.x, _oneCheckCar.position.y, _posZ);
-        _towCheckCar.position = new Vector3(_towCheckCar.position.x, _towCheckCar.position.y, _posZ + tipsCarDistance);
+        _twoCheckCar.position = new Vector3(_twoCheckCar.position.x, _twoCheckCar.position.y, _posZ + tipsCarDistance);
         _threeCheckCar.position = new Vector3(_threeCheckCar.position.x, _threeCheckCar.position.y, _posZ + tipsCarDistance * 2);
         _clearCarTrans.position = new Vector3(_clearCarTrans.position.x, _clearCarTrans.position.y, _posZ + tipsCarDistance * 2);
 
@@ -202,7 +202,7 @@ public class GuidTipsManager : MonoBehaviour
             _isShowing = false;
             Time.timeScale = 1f;
             _tipsType = TipsType.left;
-            _curCheckCar = _towCheckCar;
+            _curCheckCar = _twoCheckCar;
 
             SelectCarManager.Instance.CurPlayerController.onSceneScreenRight();
         }
