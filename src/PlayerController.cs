@@ -250,10 +250,6 @@ public class PlayerController : MonoBehaviour
                     // branch above.
                     OnTriggerEnter(other);
                     _pe.hideAutoEffect();
-
-                    // autoGodTime is in seconds and the timer takes milliseconds, e.g. 1.5 s
-                    // becomes 1500.
-                    Timer.addTimer((uint)(GameData.Instance.autoGodTime * 1000), (o) => { isGodStatus = false; }, 1);
                     return;
                 }
                 // Avoids running the crash sequence twice when several triggers fire in the same
